@@ -1,0 +1,9 @@
+/// <summary>
+/// Arme d'un joueur : PlayerController tire avec, GameManager change sa cadence en mode aléatoire
+/// </summary>
+public interface IWeapon
+{
+    void Fire();
+    void ChangeFireRateToRandomMode();
+    void ResetFireRate();
+}

@@ -5,8 +5,9 @@
  */
 using UnityEngine;
 
-public class Bullet : MonoBehaviour
+public class Bullet : MonoBehaviour, IGameObjectPooled
 {
+	public GameObjectPool Pool { get; set; }
 	
 	public Rigidbody2D rb;
 

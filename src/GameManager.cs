@@ -93,6 +93,7 @@ public class GameManager : MonoBehaviour
 
     {
         Debug.Log("HELLO JE SUIS AWAKE dans " + SceneManager.GetActiveScene().name);
+        currentSecondsOfNoAgression = secondsOfNoAgression;
 
         if (instance == null)
         {

@@ -14,12 +14,11 @@ public class GameObjectPool : MonoBehaviour
     }
     public GameObject Get()
     {
-        GameObject obj = Instantiate(prefab);
-        obj.SetActive(false);
-
-        obj.GetComponent<IGameObjectPooled>().Pool = this;
-        return obj;
-
+        if (objects.Count == 0)
+        {
+            AddObjects(1);
+        }
+        return objects.Dequeue();
     }
     public void ReturnToPool(GameObject objectToReturn)
     {

@@ -74,6 +74,7 @@ public class PauseManager : MonoBehaviour
                 Time.timeScale = 1;
                     panelPause.SetActive(false);
                 realGM.finDuJeu = false;
+                enPause = false;
                 RetourMenu();
             }
 

@@ -141,7 +141,7 @@ public class PlayerController : MonoBehaviour
             dashTime -= Time.fixedDeltaTime;
             m_Rigidbody2D.velocity = directionDash * dashSpeed;
         }
-        m_Rigidbody2D.AddForce(directionDash * multiplicateurDeGravite);
+        m_Rigidbody2D.AddForce(directionDash * currentMultiplicateurDeGravite);
     }
 
     private void OnCollisionEnter2D(Collision2D other)
@@ -223,7 +223,7 @@ public class PlayerController : MonoBehaviour
 
     public void RushDown(float inclinaisonJoystick)
     {
-        m_Rigidbody2D.AddForce(new Vector2(0, -1f) * multiplicateurDeGravite);
+        m_Rigidbody2D.AddForce(new Vector2(0, -1f) * currentMultiplicateurDeGravite);
     }
 
     public void Move(float move, bool crouch, bool jump)

@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour
     public bool ModeRandomGame { get { return modeRandomGame; } }
     public void SetModeRandom(bool r) 
     {
-        modeRandomGame = r;
+        instance.modeRandomGame = r;
     }
 
     public int GetScoreP1()

@@ -28,4 +28,23 @@ static class Game
     }
 
     public static T[] All<T>() => Engine.Live<T>().ToArray();
+
+    // A level from the menu, past the no-aggression second, with the two players standing on
+    // the floor at the given places, facing right.
+    public static PlayerController[] Match(float x1 = -5, float x2 = 5, string button = "Play")
+    {
+        Start();
+        Play("click " + button, "1.5");
+        PlayerController[] players = All<PlayerController>();
+        Place(players[0], x1, -9.5f);
+        Place(players[1], x2, -9.5f);
+        Play("0.1");
+        return players;
+    }
+
+    public static void Place(Component player, float x, float y)
+    {
+        player.transform.position = new Vector3(x, y);
+        player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+    }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the EazyTools sound manager package (EazyTools.SoundManager): there is no audio
-// device here, so it prints what it plays.
+// device here, so it prints what it plays, and stopping the music has nothing to stop.
 using System;
 using UnityEngine;
 
@@ -7,21 +7,10 @@ namespace EazyTools.SoundManager
 {
     public static class SoundManager
     {
-        static AudioClip music;
-
-        public static void PlayMusic(AudioClip clip, float volume, bool loop, bool persist)
-        {
-            music = clip;
-            Console.WriteLine("music: " + clip?.name);
-        }
+        public static void PlayMusic(AudioClip clip, float volume, bool loop, bool persist) => Console.WriteLine("music: " + clip?.name);
 
         public static void PlaySound(AudioClip clip) => Console.WriteLine("sound: " + clip?.name);
 
-        public static void StopAllMusic()
-        {
-            if (music != null)
-                Console.WriteLine("music stopped: " + music.name);
-            music = null;
-        }
+        public static void StopAllMusic() { }
     }
 }

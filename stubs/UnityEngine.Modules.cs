@@ -1,7 +1,7 @@
 // Stand-in for the rest of the Unity engine that the scripts use (UnityEngine: input, time, log,
 // application, resources, camera, renderers, attributes; UnityEngine.Events,
 // UnityEngine.SceneManagement, UnityEngine.UI, UnityEngine.EventSystems) and for TextMesh Pro
-// (TMPro). Renderers draw nothing: Engine.Screen prints what they show.
+// (TMPro). Renderers draw nothing: Engine.Screen prints what they show; the animator animates nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -74,8 +74,9 @@ public static class Example
 
     static GameObject Box(GameObject g, float width, float height, bool trigger = false)
     {
-        g.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
-        g.GetComponent<Collider2D>().isTrigger = trigger;
+        BoxCollider2D box = g.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = trigger;
         return g;
     }
 

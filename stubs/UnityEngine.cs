@@ -242,7 +242,6 @@ namespace UnityEngine
             Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
             clock += Time.deltaTime;
             Time.time = (float)clock;
-            objects.ToList().ForEach(Wake);
             foreach (MonoBehaviour b in Live<MonoBehaviour>())
                 if (b.awoken && b.enabled && !b.started)
                 {
@@ -301,7 +300,7 @@ namespace UnityEngine
                 }
         }
 
-        internal static List<T> Live<T>() => objects.ToList().Where(g => g.activeInHierarchy && !g.doomed).SelectMany(g => g.components.OfType<T>()).ToList();
+        internal static List<T> Live<T>() => objects.Where(g => g.activeInHierarchy && !g.doomed).SelectMany(g => g.components.OfType<T>()).ToList();
 
         static IEnumerable<Transform> Hierarchy(Transform t) => t.children.ToList().SelectMany(Hierarchy).Prepend(t);
 

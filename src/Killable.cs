@@ -22,6 +22,8 @@ public class Killable : MonoBehaviour
 
     public void TakeDamage(int damage)
     {
+        if (!_isAlive)
+            return;
         if (_currentLife - damage <= 0)
         {
             _currentLife = 0;

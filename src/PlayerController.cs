@@ -170,7 +170,6 @@ public class PlayerController : MonoBehaviour
         bool wasGrounded = m_Grounded;
         m_Grounded = false;
 
-        animator.SetBool("Grounded", m_Grounded);
         // The player is grounded if a circlecast to the groundcheck position hits anything designated as ground
         Collider2D[] colliders = Physics2D.OverlapCircleAll(m_GroundCheck.position, k_GroundedRadius, m_WhatIsGround);
         for (int i = 0; i < colliders.Length; i++)
@@ -182,6 +181,7 @@ public class PlayerController : MonoBehaviour
                     OnLandEvent.Invoke();
             }
         }
+        animator.SetBool("Grounded", m_Grounded);
     }
 
     public void WeaponChange(IWeapon newWeapon)

@@ -66,7 +66,8 @@ public class WallSpawner : MonoBehaviour, IWallSpawner
     {
         _line.enabled = _orientationX != 0 || _orientationY != 0;
 
-        LaunchRayCast();
+        if (_line.enabled)
+            LaunchRayCast();
     }
 
     private void LaunchRayCast()
@@ -130,7 +131,7 @@ public class WallSpawner : MonoBehaviour, IWallSpawner
                 _energy.Energy -= repairWallEnergyCost;
                 Debug.Log("new energy after repair : " + _energy.Energy);
             }
-            else if (_energy.Energy >= destroyWallEnergyCost)
+            else if (!selectedWall.BrokenWall && _energy.Energy >= destroyWallEnergyCost)
             {
                 selectedWall.BreakWall();
                 _energy.Energy -= destroyWallEnergyCost;

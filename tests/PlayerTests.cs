@@ -131,6 +131,8 @@ public class PlayerTests
         players[0].SwitchWallSelectionAscending();
         Assert.Equal(Color.blue, wall1.color);
         Assert.NotEqual(Color.blue, wall2.color);
+        Game.Play("0.1");
+        Assert.NotEqual(Color.blue, wall2.color);
         players[0].SwitchWallSelectionDescending();
         Assert.NotEqual(Color.blue, wall1.color);
         Assert.Equal(Color.blue, wall2.color);
@@ -145,7 +147,7 @@ public class PlayerTests
         PlayerController p1 = Game.Match()[0];
         Game.Play("0.1 Build_p1");
         PlayerWall wall = Game.All<PlayerWall>()[0];
-        Assert.DoesNotContain("sound: DestroyWall", Game.Play("0.5 Aim Horizontal_p1=1", "0.1 Aim Horizontal_p1=1, Repair or destroy_p1", "0.5", "0.1 Repair or destroy_p1"));
+        Assert.DoesNotContain("sound: DestroyWall", Game.Play("0.5 Aim Horizontal_p1=1", "0.1 Aim Horizontal_p1=1, Repair or destroy_p1", "0.5 Aim Horizontal_p1=-1", "0.1 Aim Horizontal_p1=-1, Repair or destroy_p1"));
         string screen = Game.Play("0.5 Aim Horizontal_p1=1", "0.02 Aim Horizontal_p1=1, Repair or destroy_p1");
         Assert.Contains("sound: DestroyWall", screen);
         int[] energy = Regex.Matches(screen, @"new energy [a-z ]+: (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
@@ -153,7 +155,11 @@ public class PlayerTests
         Assert.True(wall.IsBroken);
         Assert.Equal("Debris", wall.tag);
         Assert.True(wall.GetComponent<Collider2D>().isTrigger);
-        Assert.Contains("sound: RepairWall", Game.Play("1.1 Aim Horizontal_p1=1", "0.02 Aim Horizontal_p1=1, Repair or destroy_p1"));
+        WallSpawner spawner = p1.GetComponent<WallSpawner>();
+        Engine.Set(spawner, "repairWallEnergyCost", 20);
+        Assert.DoesNotContain("sound: DestroyWall", Game.Play("1.1 Aim Horizontal_p1=1", "0.02 Aim Horizontal_p1=1, Repair or destroy_p1"));
+        Engine.Set(spawner, "repairWallEnergyCost", 2);
+        Assert.Contains("sound: RepairWall", Game.Play("0.02 Aim Horizontal_p1=1", "0.02 Aim Horizontal_p1=1, Repair or destroy_p1"));
         Assert.Equal("PlayerWall", wall.tag);
         Assert.False(wall.GetComponent<Collider2D>().isTrigger);
         Assert.Contains("(-2.70, -8.50) RGBA(0.00, 0.00, 1.00, 1.00)", Game.Play("0.5"));
@@ -173,6 +179,8 @@ public class PlayerTests
         Assert.DoesNotContain("camera (0.00, 0.00)", screen);
         Assert.False(p2.IsAlive);
         Assert.Contains("camera (0.00, 0.00)", Game.Play("0.3"));
+        p2.TakeDamage(1);
+        Assert.Contains("camera (0.00, 0.00)", Game.Play("0.1"));
     }
 
     [Fact]

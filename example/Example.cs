@@ -101,7 +101,7 @@ public static class Example
             "m_CeilingCheck", Obj("CeilingCheck", p, 0, 0.75f).transform, "multiplicateurDeGravite", 20f, "randomModeMultiplicateurDeGravite", 3f,
             "animator", sprite.AddComponent<Animator>(), "isDashDeadly", true, "dashSpeed", 20f, "startDashTime", 0.2f);
         Engine.Set(p.AddComponent<PlayerMovement>(), "controller", controller, "secondsDashDelay", 1f, "randomModeSecondsDashDelay", 0.5f, "dashEnergyCost", 2);
-        EnergyUser energy = Engine.Set(p.AddComponent<EnergyUser>(), "energyRecoveredPerSecond", 0.5f, "energyDecay", 0.5f, "maxEnergy", 10, "randomModeMaxEnergy", 20);
+        EnergyUser energy = Engine.Set(p.AddComponent<EnergyUser>(), "energyRecoveredPerSecond", 2f, "energyDecay", 0.5f, "maxEnergy", 10, "randomModeMaxEnergy", 20);
         Engine.Set(p.AddComponent<WallSpawner>(), "wallprefab", wall, "wallsLeft", 2, "repairWallEnergyCost", 2, "destroyWallEnergyCost", 2,
             "createWallEnergyCost", 3, "createWallRandomModeEnergyCost", 1, "_energy", energy, "wallcreation", creation);
         Engine.Set(p.AddComponent<SimplePistol>(), "rateOfFire", 2f, "randomModeRateOfFire", 6f, "spawnPlace", spawnPlace, "bulletPrefab", bullet);

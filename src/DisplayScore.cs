@@ -16,7 +16,8 @@ public class DisplayScore : MonoBehaviour
     {
         textBox.text = textToDisplay;
         textBox.enabled = true;
-        // Each call starts its own timer, and the timer disables the box when it ends.
+        // A new call stops the earlier timer, so only the last one disables the box when it ends.
+        StopAllCoroutines();
         StartCoroutine(RemoveAfterSeconds(secondsToDisplay, textBox));
     }
 

@@ -102,14 +102,13 @@ public class EnergyUser : MonoBehaviour
 
 
     /// <summary>
-    /// InvokeRepeating takes the repeat interval in seconds as its third argument, so
-    /// energyRecoveredPerSecond is the delay between single-unit gains: 0.5 gives two units per
-    /// second.
+    /// InvokeRepeating takes the repeat interval in seconds as its third argument, so the delay
+    /// between single-unit gains is one over energyRecoveredPerSecond: 2 gives two units per second.
     /// </summary>
     private void Awake()
     {
         // Tentative de récupération d'énergie en permanence
-        InvokeRepeating("RecoverEnergy", 0.0f, energyRecoveredPerSecond);
+        InvokeRepeating("RecoverEnergy", 0.0f, 1f / energyRecoveredPerSecond);
 
         // Le joueur récupère l'énergie maximal disponible pour le niveau
         maxEnergyForTheRound = maxEnergy;

@@ -173,7 +173,10 @@ public class PlayerMovement : MonoBehaviour
 
     private void OnCollisionExit2D(Collision2D other)
     {
-        _canJumpOff = false;
+        if (other.gameObject.CompareTag("Plateforme"))
+        {
+            _canJumpOff = false;
+        }
     }
 
         IEnumerator TimeDash()

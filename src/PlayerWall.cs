@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class PlayerWall : MonoBehaviour
 {
-    public static Color BrokenWallColor = new Color(100, 100, 100, 0.5f);
+    public static Color BrokenWallColor = new Color(100 / 255f, 100 / 255f, 100 / 255f, 0.5f);
     public static Color StandingWallColor = Color.blue;
 
     public int maxLife = 3;
@@ -46,7 +46,7 @@ public class PlayerWall : MonoBehaviour
         timerWall = tempsIncassable;
         //animate mur qui descend et disparait
         tag = "Debris";
-        GetComponentInChildren<SpriteRenderer>().color = new Color(100, 100, 100, 0.5f); 
+        GetComponentInChildren<SpriteRenderer>().color = new Color(100 / 255f, 100 / 255f, 100 / 255f, 0.5f); 
         Vector3 finalScale = transform.localScale;
         Vector3 finalPositon = transform.position;
         finalScale -= new Vector3(0, 2f, 0);
@@ -82,7 +82,7 @@ public class PlayerWall : MonoBehaviour
         int count = 8;
         for (int i = 0; i != count; ++i)
         {
-            transform.localScale += new Vector3(0, finaleScale.y / (count+1), 0);
+            transform.localScale += new Vector3(0, 2f / (count+1), 0);
             transform.position += new Vector3(0, 1.1f / (count + 1), 0);
             yield return new WaitForSeconds(seconds);
         }

@@ -113,6 +113,7 @@ namespace UnityEngine
         public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, 0).Invoke(this, null));
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.timers.Add(new Engine.Timer { owner = this, method = methodName, due = Engine.clock + time, rate = repeatRate });
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
         public void CancelInvoke() => Engine.timers.RemoveAll(t => t.owner == this);
     }
 
@@ -161,7 +162,7 @@ namespace UnityEngine
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Timer> timers = new List<Timer>();
-        static List<Routine> routines = new List<Routine>();
+        internal static List<Routine> routines = new List<Routine>();
         static List<(GameObject obj, double due)> destroys = new List<(GameObject, double)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static bool building;
@@ -267,7 +268,7 @@ namespace UnityEngine
             {
                 if (!r.owner.Alive || !r.owner.gameObject.activeInHierarchy || r.owner.gameObject.doomed)
                     routines.Remove(r);
-                else if (r.frame < frame && clock >= r.due - 1e-6)
+                else if (routines.Contains(r) && r.frame < frame && clock >= r.due - 1e-6)
                     Step(r);
             }
             Broadcast("LateUpdate");

@@ -6,7 +6,7 @@ public class EnergyTests
     static EnergyUser Energy()
     {
         Engine.Reset();
-        GameObject prefab = Engine.Prefab(g => Engine.Set(g.AddComponent<EnergyUser>(), "energyRecoveredPerSecond", 0.1f, "energyDecay", 0.1f, "maxEnergy", 3), "Energy");
+        GameObject prefab = Engine.Prefab(g => Engine.Set(g.AddComponent<EnergyUser>(), "energyRecoveredPerSecond", 10f, "energyDecay", 0.1f, "maxEnergy", 3), "Energy");
         return Object.Instantiate(prefab).GetComponent<EnergyUser>();
     }
 

@@ -46,7 +46,7 @@ public class PlayerWall : MonoBehaviour
         timerWall = tempsIncassable;
         //animate mur qui descend et disparait
         tag = "Debris";
-        GetComponentInChildren<SpriteRenderer>().color = new Color(100 / 255f, 100 / 255f, 100 / 255f, 0.5f); 
+        GetComponentInChildren<SpriteRenderer>().color = BrokenWallColor;
         Vector3 finalScale = transform.localScale;
         Vector3 finalPositon = transform.position;
         finalScale -= new Vector3(0, 2f, 0);

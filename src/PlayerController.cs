@@ -190,7 +190,7 @@ public class PlayerController : MonoBehaviour
     }
 
 
-    public void WallpawnerChange(IWallSpawner newWallSpawner)
+    public void WallSpawnerChange(IWallSpawner newWallSpawner)
     {
         _currentWallSpawner = newWallSpawner;
     }

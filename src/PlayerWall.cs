@@ -48,10 +48,10 @@ public class PlayerWall : MonoBehaviour
         tag = "Debris";
         GetComponentInChildren<SpriteRenderer>().color = BrokenWallColor;
         Vector3 finalScale = transform.localScale;
-        Vector3 finalPositon = transform.position;
+        Vector3 finalPosition = transform.position;
         finalScale -= new Vector3(0, 2f, 0);
-        finalPositon -= new Vector3(0, 1.1f, 0);
-        StartCoroutine(AnimateWallDestruction(0.005f, finalScale, finalPositon));
+        finalPosition -= new Vector3(0, 1.1f, 0);
+        StartCoroutine(AnimateWallDestruction(0.005f, finalScale, finalPosition));
     }
 
     public void RepairWall()
@@ -64,10 +64,10 @@ public class PlayerWall : MonoBehaviour
         tag = "PlayerWall";
         GetComponentInChildren<SpriteRenderer>().color = Color.blue;
         Vector3 finalScale = transform.localScale;
-        Vector3 finalPositon = transform.position;
+        Vector3 finalPosition = transform.position;
         finalScale += new Vector3(0, 2f, 0);
-        finalPositon += new Vector3(0, 1.1f, 0);
-        StartCoroutine(AnimateWallCreation(0.005f, finalScale, finalPositon));
+        finalPosition += new Vector3(0, 1.1f, 0);
+        StartCoroutine(AnimateWallCreation(0.005f, finalScale, finalPosition));
     }
 
     void Start()
@@ -77,7 +77,7 @@ public class PlayerWall : MonoBehaviour
         timerWall = tempsIncassable;
     }
 
-    public IEnumerator AnimateWallCreation(float seconds, Vector3 finaleScale, Vector3 finalPosition)
+    public IEnumerator AnimateWallCreation(float seconds, Vector3 finalScale, Vector3 finalPosition)
     {
         int count = 8;
         for (int i = 0; i != count; ++i)
@@ -86,20 +86,20 @@ public class PlayerWall : MonoBehaviour
             transform.position += new Vector3(0, 1.1f / (count + 1), 0);
             yield return new WaitForSeconds(seconds);
         }
-        transform.localScale = finaleScale;
+        transform.localScale = finalScale;
         transform.position = finalPosition;
     }
 
-    public IEnumerator AnimateWallDestruction(float seconds, Vector3 finaleScale, Vector3 finalPosition)
+    public IEnumerator AnimateWallDestruction(float seconds, Vector3 finalScale, Vector3 finalPosition)
     {
         int count = 8;
         for (int i = 0; i != count; ++i)
         {
-            transform.localScale -= new Vector3(0, finaleScale.y / count, 0);
+            transform.localScale -= new Vector3(0, finalScale.y / count, 0);
             transform.position -= new Vector3(0, 1.1f / (count), 0);
             yield return new WaitForSeconds(seconds);
         }
-        transform.localScale = finaleScale;
+        transform.localScale = finalScale;
         transform.position = finalPosition;
     }
 

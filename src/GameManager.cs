@@ -540,15 +540,15 @@ public class GameManager : MonoBehaviour
     }
     private void ManageHorizontalMove(int i, PlayerMovement pm)
     {
-        float index = Input.GetAxis("Move Horizontal_p" + i);
+        float axis = Input.GetAxis("Move Horizontal_p" + i);
 
-        if (index < 0)
+        if (axis < 0)
         {
-            pm.MoveLeft(-index);
+            pm.MoveLeft(-axis);
         }
-        else if (index > 0)
+        else if (axis > 0)
         {
-            pm.MoveRight(index);
+            pm.MoveRight(axis);
         }
         else
         {
@@ -565,10 +565,10 @@ public class GameManager : MonoBehaviour
     }
     private void ManageVerticalMove(int i, PlayerMovement pm)
     {
-        float index = Input.GetAxis("Move Vertical_p" + i);
-        if (index > 0.4)
+        float axis = Input.GetAxis("Move Vertical_p" + i);
+        if (axis > 0.4)
         {
-            pm.MoveDown(index);
+            pm.MoveDown(axis);
         }
     }
     private void ManageAim(int i, PlayerMovement pm)
@@ -579,26 +579,26 @@ public class GameManager : MonoBehaviour
     }
     private void ManageBuild(int i, PlayerMovement pm)
     {
-        float index = Input.GetAxis("Build_p" + i);
-        if (index > 0 && !_hasBuiltWall[i - 1])
+        float axis = Input.GetAxis("Build_p" + i);
+        if (axis > 0 && !_hasBuiltWall[i - 1])
         {
             _hasBuiltWall[i - 1] = true;
             pm.Build();
         }
-        else if (index == 0)
+        else if (axis == 0)
         {
             _hasBuiltWall[i - 1] = false;
         }
     }
     private void ManageRepairOrDestroy(int i, PlayerMovement pm)
     {
-        float index = Input.GetAxis("Repair or destroy_p" + i);
-        if (index > 0 && !_hasInterractedWithWall[i - 1])
+        float axis = Input.GetAxis("Repair or destroy_p" + i);
+        if (axis > 0 && !_hasInterractedWithWall[i - 1])
         {
             _hasInterractedWithWall[i - 1] = true;
             pm.RepairOrDestroy();
         }
-        else if (index == 0)
+        else if (axis == 0)
         {
             _hasInterractedWithWall[i - 1] = false;
         }

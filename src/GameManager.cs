@@ -315,8 +315,8 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSeconds(currentSecondsOfNoAgression);
         _noAggression = false;
     }
-    // -1 si les joueurs sont egaux a 01 ou 11
-    private int isOnlyOnePlayerAlive() 
+    // -1 si les joueurs sont egaux a 00 ou 11
+    private int IndexOfOnlyPlayerAlive() 
     {
         int index = -1;
         for (int i = 0; i != numberOfPlayers; i++) 
@@ -342,7 +342,7 @@ public class GameManager : MonoBehaviour
     {
         if (_roundPlaying)
         {
-            int winningPlayerIndex = isOnlyOnePlayerAlive();
+            int winningPlayerIndex = IndexOfOnlyPlayerAlive();
             if (winningPlayerIndex != -1)
             {
                 StartCoroutine(FinishRound(winningPlayerIndex));

@@ -452,9 +452,9 @@ public class GameManager : MonoBehaviour
         amazingJumpsRound = true;
         foreach (GameObject player in _playerList) 
         {
-            PlayerController movement = player.GetComponent<PlayerController>();
-            movement.CurrentJumpForce = movement.MJumpForce * movement.RandomModeJumpForceFactor;
-            movement.CurrentMultiplicateurDeGravite = movement.MultiplicateurDeGravite * movement.RandomModeMultiplicateurDeGravite;
+            PlayerController controller = player.GetComponent<PlayerController>();
+            controller.CurrentJumpForce = controller.MJumpForce * controller.RandomModeJumpForceFactor;
+            controller.CurrentMultiplicateurDeGravite = controller.MultiplicateurDeGravite * controller.RandomModeMultiplicateurDeGravite;
         }
         return "Physique altérée!\nLes sauts sont très spéciaux";
     }
@@ -463,9 +463,9 @@ public class GameManager : MonoBehaviour
         amazingJumpsRound = false;
         foreach (GameObject player in _playerList) 
         {
-            PlayerController movement = player.GetComponent<PlayerController>();
-            movement.CurrentJumpForce = movement.MJumpForce;
-            movement.CurrentMultiplicateurDeGravite = movement.MultiplicateurDeGravite;
+            PlayerController controller = player.GetComponent<PlayerController>();
+            controller.CurrentJumpForce = controller.MJumpForce;
+            controller.CurrentMultiplicateurDeGravite = controller.MultiplicateurDeGravite;
         }
     }
     public bool DeadlyWallsRound { get { return deadlyWallsRound; } }

@@ -245,7 +245,7 @@ public class GameManager : MonoBehaviour
                 break;
             default:
                 color = Color.grey;
-                pos = new Vector3(0, 0, 0);
+                pos = Vector3.zero;
                 break;
         }
         GameObject newPlayer = Instantiate(playerGameObject, pos, new Quaternion(0, 0, 0, 0));

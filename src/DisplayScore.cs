@@ -30,7 +30,7 @@ public class DisplayScore : MonoBehaviour
     void Update()
     {
         // The world position is turned into screen pixels, so the Y offset below is in pixels.
-        Vector3 x = Camera.main.WorldToScreenPoint(transform.position);
-        textBox.transform.position = x + new Vector3(0,30,0);
+        Vector3 screenPosition = Camera.main.WorldToScreenPoint(transform.position);
+        textBox.transform.position = screenPosition + new Vector3(0,30,0);
     }
 }

@@ -172,7 +172,7 @@ public class WallSpawner : MonoBehaviour, IWallSpawner
             return;
         }
 
-        Color originalColor = selectedWall.GetComponent<PlayerWall>().IsBroken ? PlayerWall.BrokenWallColor : PlayerWall.StandingWallColor;
+        Color originalColor = selectedWall.IsBroken ? PlayerWall.BrokenWallColor : PlayerWall.StandingWallColor;
         selectedWall.GetComponentInChildren<SpriteRenderer>().color = originalColor;
     }
 

@@ -178,9 +178,9 @@ public class WallSpawner : MonoBehaviour, IWallSpawner
 
     private void combineSelectedWallAndPlayerColors()
     {
-        var wallColor = selectedWall.GetComponentInChildren<SpriteRenderer>();
+        var wallRenderer = selectedWall.GetComponentInChildren<SpriteRenderer>();
         var playerColor = GetComponentInChildren<SpriteRenderer>().color;
-        wallColor.color = CombineColors(wallColor.color, playerColor);
+        wallRenderer.color = CombineColors(wallRenderer.color, playerColor);
     }
 
     public static Color CombineColors(params Color[] aColors)

@@ -35,10 +35,17 @@ static class Game
     {
         Start();
         Play("click " + button, "1.5");
+        PlayerController[] players = Stand(x1, x2);
+        Play("0.1");
+        return players;
+    }
+
+    // The round's two players, standing on the floor at the given places, facing right.
+    public static PlayerController[] Stand(float x1 = -5, float x2 = 5)
+    {
         PlayerController[] players = All<PlayerController>();
         Place(players[0], x1, -9.5f);
         Place(players[1], x2, -9.5f);
-        Play("0.1");
         return players;
     }
 

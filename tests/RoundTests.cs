@@ -9,9 +9,7 @@ public class RoundTests
     // P1 shoots P2 down, the round's players placed on the floor facing right.
     static string Duel()
     {
-        PlayerController[] players = Game.All<PlayerController>();
-        Game.Place(players[0], -5, -9.5f);
-        Game.Place(players[1], 5, -9.5f);
+        Game.Stand();
         return Game.Play("1.1", "0.1 Fire_p1", "0.5", "0.1 Fire_p1", "0.5", "0.1 Fire_p1", "0.4");
     }
 
@@ -22,7 +20,7 @@ public class RoundTests
     [Fact]
     public void EnergyTextsFollowEnergyUpToTheCap()
     {
-        PlayerController p1 = Game.Match()[0];
+        Game.Match();
         Assert.Contains("text: P1 : 10\ntext: P2 : 10\n", Game.Play("5"));
         Assert.Contains("text: P1 : 7\n", Game.Play("0.04 Build_p1"));
     }
